@@ -21,6 +21,8 @@ public class MoveScript : MonoBehaviour {
 
 	void Start () 
 	{	
+		// Fire TV models begin with "AFT", given by Unity as "Amazon AFT...".
+		Globals.isFireTv = SystemInfo.deviceModel.StartsWith("Amazon AFT");
 		// Get resolution/orientation for instructions & sizes
 		SetFontSize();
 	
@@ -126,7 +128,11 @@ public class MoveScript : MonoBehaviour {
 		if (Score.score!=Score.highScore)
 			GameObject.Find("TotalScore").guiText.text = "Score : " + Score.score.ToString();
 		else
+		{
 			GameObject.Find("TotalScore").guiText.text = "New High Score : " + Score.score.ToString();
+			Globals.highScoreAchievement();
+		}
+		Globals.submitScore();
 			
 		GameObject.Find("StartGame").guiText.enabled = true;
 		GameObject.Find("StartGame").guiText.text = "Game Over";

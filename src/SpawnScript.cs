@@ -8,9 +8,9 @@ public class SpawnScript : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
 	{
-		// SpanTime is read once here, so changes made during play do not alter the spawn interval
-		// of this component.
-		InvokeRepeating("addEnemy", 1.2f, Globals.SpanTime);
+		// Each spawn schedules the next with the SpanTime of that moment, so changes made during
+		// play apply from the next spawn on.
+		Invoke("addEnemy", 1.2f);
 	}
 	
 	// Update is called once per frame
@@ -33,6 +33,7 @@ public class SpawnScript : MonoBehaviour {
 			Instantiate(Enemy, temppos, Quaternion.identity);			
 			if (calcProbability()) Instantiate(EnemyBullet, temppos2, Quaternion.identity);
 		}
+		Invoke("addEnemy", Globals.SpanTime);
 	}
 	
 	bool calcProbability() {

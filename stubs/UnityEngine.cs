@@ -70,11 +70,7 @@ namespace UnityEngine {
 
 	public class MonoBehaviour : Behaviour {
 		public void StartCoroutine (IEnumerator routine) { Engine.Resume(this, routine); }
-		public void Invoke (string methodName, float time) { InvokeRepeating(methodName, time, -1); }
-		/// <summary>A negative rate calls once.</summary>
-		public void InvokeRepeating (string methodName, float time, float repeatRate) {
-			Engine.timers.Add(new Engine.Timer { owner = this, method = methodName, at = Engine.time + time, rate = repeatRate });
-		}
+		public void Invoke (string methodName, float time) { Engine.timers.Add((this, methodName, Engine.time + time)); }
 	}
 
 	public class Transform : Component {
@@ -225,8 +221,7 @@ namespace UnityEngine {
 		public static HashSet<GameObject> destroyed = new HashSet<GameObject>();
 		public static bool running = true;
 		public static double time;
-		public class Timer { public MonoBehaviour owner; public string method; public double at; public float rate; }
-		public static List<Timer> timers = new List<Timer>();
+		public static List<(MonoBehaviour owner, string method, double at)> timers = new List<(MonoBehaviour, string, double)>();
 		static List<(MonoBehaviour owner, IEnumerator routine, double at)> coroutines = new List<(MonoBehaviour, IEnumerator, double)>();
 		static HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
 		static HashSet<(Collider2D, Collider2D)> overlapping = new HashSet<(Collider2D, Collider2D)>();
@@ -288,7 +283,7 @@ namespace UnityEngine {
 
 			const double early = 1e-4;
 			foreach (var timer in timers.Where(t => t.at <= time + early).ToList()) {
-				if (timer.rate < 0) timers.Remove(timer); else timer.at += timer.rate;
+				timers.Remove(timer);
 				Call(timer.owner, timer.method);
 			}
 			foreach (var c in coroutines.Where(c => c.at <= time + early).ToList()) {
