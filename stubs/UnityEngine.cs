@@ -264,6 +264,7 @@ namespace UnityEngine {
 			foreach (var script in All<MonoBehaviour>())
 				if (started.Add(script)) Call(script, "Start");
 
+			// Physics: bodies move, and boxes that begin to overlap, one with a body, trigger.
 			foreach (var body in All<Rigidbody2D>())
 				body.transform.position += body.velocity * deltaTime;
 			var colliders = All<Collider2D>();
@@ -281,6 +282,7 @@ namespace UnityEngine {
 			foreach (var script in All<MonoBehaviour>())
 				if (started.Contains(script)) Call(script, "Update");
 
+			// Invokes and coroutines that are due, give or take a rounding error, run after Update.
 			const double early = 1e-4;
 			foreach (var timer in timers.Where(t => t.at <= time + early).ToList()) {
 				timers.Remove(timer);

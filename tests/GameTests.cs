@@ -11,7 +11,7 @@ using Xunit;
 public class GameTests {
 
 	SpawnScript spawner;
-	System.IO.StringWriter printed = new StringWriter();
+	StringWriter printed = new StringWriter();
 
 	public GameTests () {
 		System.Console.SetOut(printed);
@@ -20,7 +20,8 @@ public class GameTests {
 		Score.score = Score.highScore = 0;
 		Globals.reset();
 		Globals.isFireTv = false;
-		PlayerPrefs.path = Path.GetTempFileName();
+		PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "space-shooter-test-prefs.txt");
+		File.Delete(PlayerPrefs.path);
 		Example.Build(1920, 1080, "PC");
 		Example.Step("");
 		spawner = GameObject.Find("spawner").GetComponent<SpawnScript>();
@@ -113,5 +114,166 @@ public class GameTests {
 		Click();
 		Click();
 		Assert.Equal(60, SpawnGap());
+	}
+
+	[Fact]
+	public void ArrowKeysAndOnScreenArrowsMoveTheShipUpTo20PixelsFromTheEdges () {
+		Object.Destroy(spawner.gameObject);
+		Click();
+		float x = Ship.x;
+		Example.Step("RightArrow");
+		Example.Step("JoystickButton1");
+		Assert.Equal(x + 0.26f, Ship.x, 3);
+		Example.Step("LeftArrow");
+		Example.Step("JoystickButton2");
+		Assert.Equal(x, Ship.x, 3);
+		// A held touch moves every frame; its first frame also raises a click, so it moves twice.
+		Example.Step("3 touch 1715 165");
+		Assert.Equal(x + 0.52f, Ship.x, 3);
+		Example.Step("");
+		Example.Step("click 1571 165");
+		Assert.Equal(x + 0.39f, Ship.x, 3);
+
+		Example.Step("200 RightArrow");
+		Assert.InRange(Camera.main.WorldToScreenPoint(Ship).x, 1900, 1915);
+		Example.Step("200 LeftArrow");
+		Assert.InRange(Camera.main.WorldToScreenPoint(Ship).x, 5, 20);
+	}
+
+	[Fact]
+	public void SpaceRightShiftAAndTheGunFireRisingBulletsUpToTheCountAfterACooldown () {
+		Object.Destroy(spawner.gameObject);
+		Click();
+		Example.Step("Space");
+		var bullet = GameObject.Find("bullet(Clone)").transform;
+		float y = bullet.position.y;
+		Example.Step("RightShift");
+		Assert.True(bullet.position.y > y);
+		Assert.Single(GameObject.FindGameObjectsWithTag("BulletTag"));
+
+		var fires = new[] { "RightShift", "JoystickButton0", "click 223 110", "Space", "Space" };
+		for (int fire = 0; fire < fires.Length; fire++) {
+			Example.Step("12");
+			Example.Step(fires[fire]);
+			Assert.Equal(System.Math.Min(fire + 2, Globals.bulletCount), GameObject.FindGameObjectsWithTag("BulletTag").Length);
+		}
+		Example.Step("90");
+		Assert.Empty(GameObject.FindGameObjectsWithTag("BulletTag"));
+	}
+
+	[Fact]
+	public void EnemiesSpawnOnlyInPlayAcrossTheTopAndFallUntilPausedOrOutOfView () {
+		ShipAway();
+		Example.Step("100");
+		Assert.DoesNotContain(Engine.scene, g => g.name == "Enemy(Clone)");
+		Click();
+		Example.Step("60");
+		var enemy = GameObject.Find("Enemy(Clone)").transform;
+		Assert.InRange(enemy.position.x, -8.9f, 8.9f);
+		float y = enemy.position.y;
+		Example.Step("");
+		Assert.Equal(y + Globals.enemySpeed / 60f, enemy.position.y, 3);
+
+		Example.Step("Escape");
+		y = enemy.position.y;
+		Example.Step("10");
+		Assert.Equal(y, enemy.position.y);
+
+		Click();
+		var shot = Drop(spawner.EnemyBullet, new Vector2(3, 0));
+		Example.Step("120");
+		Assert.DoesNotContain(enemy.gameObject, Engine.scene);
+		Assert.DoesNotContain(shot, Engine.scene);
+	}
+
+	[Fact]
+	public void ABulletRemovesAnEnemyForAPointAndAnEnemyShotForNone () {
+		Click();
+		Example.Step("Space");
+		var enemy = Drop(spawner.Enemy, new Vector2(Ship.x, Ship.y + 3));
+		Example.Step("12");
+		Assert.Empty(GameObject.FindGameObjectsWithTag("BulletTag"));
+		Assert.DoesNotContain(enemy, Engine.scene);
+		Assert.Equal("Score: 1\nHigh Score: 1", Shown("Score"));
+
+		Example.Step("Space");
+		var shot = Drop(spawner.EnemyBullet, new Vector2(Ship.x, Ship.y + 3));
+		Example.Step("12");
+		Assert.Empty(GameObject.FindGameObjectsWithTag("BulletTag"));
+		Assert.DoesNotContain(shot, Engine.scene);
+		Assert.Equal(1, Score.score);
+	}
+
+	[Fact]
+	public void TenPointsStepUpTheDifficultyAndBringEnemyShotsThatAreSureFrom50 () {
+		ShipAway();
+		Click();
+		for (int point = 0; point < 9; point++) Score.AddPoint();
+		Assert.Equal((5, 6, -5), (Globals.bulletCount, Globals.spaceSpeed, Globals.enemySpeed));
+		Example.Step("130");
+		Assert.DoesNotContain(Engine.scene, g => g.name == "EnemyBullet(Clone)");
+
+		Score.AddPoint();
+		Assert.Equal((6, 7, -6), (Globals.bulletCount, Globals.spaceSpeed, Globals.enemySpeed));
+		Score.score = 50;
+		Example.Step("60");
+		Assert.Contains(Engine.scene, g => g.name == "EnemyBullet(Clone)");
+	}
+
+	[Fact]
+	public void AnEnemyOrAShotOnTheShipEndsTheGameWithTheDifficultyResetAndAClickGoesToTheStart () {
+		Click();
+		for (int point = 0; point < 10; point++) Score.AddPoint();
+		Drop(spawner.Enemy, Ship);
+		Assert.Equal("Game Over", Shown("StartGame"));
+		Assert.Equal("New High Score : 10", Shown("TotalScore"));
+		Assert.Equal((5, 6, -5, 1f), (Globals.bulletCount, Globals.spaceSpeed, Globals.enemySpeed, Globals.SpanTime));
+
+		Click();
+		Assert.Equal("Start Game", Shown("StartGame"));
+		Assert.Equal("Score: 0\nHigh Score: 10", Shown("Score"));
+		Click();
+		Score.AddPoint();
+		Drop(spawner.EnemyBullet, Ship);
+		Assert.Equal("Score : 1", Shown("TotalScore"));
+	}
+
+	[Fact]
+	public void EscapeLeftShiftOrSuspendingPausesPlayAClickResumesAndEscapeThenQuits () {
+		Example.Step("suspend");
+		Assert.Equal("Start Game", Shown("StartGame"));
+		Click();
+		foreach (var pause in new[] { "Escape", "LeftShift", "suspend" }) {
+			Example.Step(pause);
+			Assert.Equal("Game Paused", Shown("StartGame"));
+			Click();
+			Assert.False(MoveScript.isPaused);
+		}
+		Example.Step("Escape");
+		Example.Step("");
+		Example.Step("Escape");
+		Assert.False(Engine.running);
+	}
+
+	[Fact]
+	public void TheHighScoreIsKeptForTheNextStart () {
+		Click();
+		for (int point = 0; point < 3; point++) Score.AddPoint();
+		Engine.End();
+		Score.highScore = 0;
+		Example.Build(1920, 1080, "PC");
+		Example.Step("");
+		Assert.Equal("Score: 0\nHigh Score: 3", Shown("Score"));
+	}
+
+	[Fact]
+	public void TheBackgroundGrowsEverySecondFrameAndReturnsAfter200 () {
+		var background = GameObject.Find("background").transform;
+		Example.Step("");
+		Assert.Equal(1.01f, background.localScale.x, 3);
+		Example.Step("198");
+		Assert.Equal(2f, background.localScale.x, 3);
+		Example.Step("");
+		Assert.Equal(1f, background.localScale.x, 3);
 	}
 }
