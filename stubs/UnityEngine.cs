@@ -70,7 +70,11 @@ namespace UnityEngine {
 
 	public class MonoBehaviour : Behaviour {
 		public void StartCoroutine (IEnumerator routine) { Engine.Resume(this, routine); }
-		public void Invoke (string methodName, float time) { Engine.timers.Add((this, methodName, Engine.time + time)); }
+		public void Invoke (string methodName, float time) { StartCoroutine(Later(methodName, time)); }
+		IEnumerator Later (string methodName, float time) {
+			yield return new WaitForSeconds(time);
+			Engine.Call(this, methodName);
+		}
 	}
 
 	public class Transform : Component {
@@ -221,14 +225,13 @@ namespace UnityEngine {
 		public static HashSet<GameObject> destroyed = new HashSet<GameObject>();
 		public static bool running = true;
 		public static double time;
-		public static List<(MonoBehaviour owner, string method, double at)> timers = new List<(MonoBehaviour, string, double)>();
 		static List<(MonoBehaviour owner, IEnumerator routine, double at)> coroutines = new List<(MonoBehaviour, IEnumerator, double)>();
 		static HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
 		static HashSet<(Collider2D, Collider2D)> overlapping = new HashSet<(Collider2D, Collider2D)>();
 
 		/// <summary>Empties the scene for a new start.</summary>
 		public static void Clear () {
-			scene.Clear(); destroyed.Clear(); timers.Clear(); coroutines.Clear(); started.Clear(); overlapping.Clear();
+			scene.Clear(); destroyed.Clear(); coroutines.Clear(); started.Clear(); overlapping.Clear();
 			time = 0;
 			running = true;
 			Input.keys.Clear();
@@ -243,7 +246,7 @@ namespace UnityEngine {
 			foreach (var script in target.components.OfType<MonoBehaviour>().ToList())
 				Call(script, message, args);
 		}
-		static void Call (MonoBehaviour script, string message, params object[] args) {
+		public static void Call (MonoBehaviour script, string message, params object[] args) {
 			script.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(script, args);
 		}
 
@@ -282,12 +285,8 @@ namespace UnityEngine {
 			foreach (var script in All<MonoBehaviour>())
 				if (started.Contains(script)) Call(script, "Update");
 
-			// Invokes and coroutines that are due, give or take a rounding error, run after Update.
+			// Coroutines (and so Invokes) that are due, give or take a rounding error, run after Update.
 			const double early = 1e-4;
-			foreach (var timer in timers.Where(t => t.at <= time + early).ToList()) {
-				timers.Remove(timer);
-				Call(timer.owner, timer.method);
-			}
 			foreach (var c in coroutines.Where(c => c.at <= time + early).ToList()) {
 				coroutines.Remove(c);
 				Resume(c.owner, c.routine);
@@ -315,7 +314,6 @@ namespace UnityEngine {
 			foreach (var g in destroyed.ToList())
 				if (scene.Remove(g)) {
 					Send(g, "OnDestroy");
-					timers.RemoveAll(t => t.owner.gameObject == g);
 					coroutines.RemoveAll(c => c.owner.gameObject == g);
 				}
 			destroyed.Clear();
