@@ -6,6 +6,9 @@ using UnityEngine;
 /// </summary>
 public class BulletEnemyScript : MonoBehaviour {
 
+	// The velocity set at spawn, kept so that the shot stops while paused and goes on after.
+	Vector2 speed;
+
 	// Use this for initialization
 	void Start () {
 		// Velocity is a struct, so it is copied, changed and written back. Only y is set, so any x
@@ -13,10 +16,13 @@ public class BulletEnemyScript : MonoBehaviour {
 		var velocity = rigidbody2D.velocity;
 		velocity.y = Globals.enemySpeed;
 		rigidbody2D.velocity = velocity;
+		speed = velocity;
 	}
 	
 	// Update is called once per frame
-	void Update () {}
+	void Update () {
+		rigidbody2D.velocity = MoveScript.isPaused ? Vector2.zero : speed;
+	}
 	
 	void OnBecameInvisible () 
 	{

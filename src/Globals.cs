@@ -38,8 +38,9 @@ public class Globals : MonoBehaviour {
 			// Submitting only when the service reports ready, so calls made before sign-in are
 			// skipped and not queued.
 			if (AGSClient.IsServiceReady()) { 
-				// This adds the handlers again on each call, so they build up over repeated
-				// submits.
+				// The handlers are taken off before they are added, so repeated submits run each once.
+				AGSLeaderboardsClient.SubmitScoreSucceededEvent -= submitScoreSucceeded;
+				AGSLeaderboardsClient.SubmitScoreFailedEvent -= submitScoreFailed;
 				AGSLeaderboardsClient.SubmitScoreSucceededEvent += submitScoreSucceeded;
 				AGSLeaderboardsClient.SubmitScoreFailedEvent += submitScoreFailed;
 				
@@ -56,6 +57,8 @@ public class Globals : MonoBehaviour {
 		
 		public static void highScoreAchievement () {
 			if (AGSClient.IsServiceReady()) {
+				AGSAchievementsClient.UpdateAchievementSucceededEvent -= updateAchievementSucceeded;
+				AGSAchievementsClient.UpdateAchievementFailedEvent -= updateAchievementFailed;
 				AGSAchievementsClient.UpdateAchievementSucceededEvent += updateAchievementSucceeded;
 				AGSAchievementsClient.UpdateAchievementFailedEvent += updateAchievementFailed;
 				

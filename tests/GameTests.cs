@@ -149,6 +149,11 @@ public class GameTests {
 		float y = bullet.position.y;
 		Example.Step("RightShift");
 		Assert.True(bullet.position.y > y);
+		Example.Step("Escape");
+		y = bullet.position.y;
+		Example.Step("10");
+		Assert.Equal(y, bullet.position.y);
+		Click();
 		Assert.Single(GameObject.FindGameObjectsWithTag("BulletTag"));
 
 		var fires = new[] { "RightShift", "JoystickButton0", "click 223 110", "Space", "Space" };
@@ -174,13 +179,15 @@ public class GameTests {
 		Example.Step("");
 		Assert.Equal(y + Globals.enemySpeed / 60f, enemy.position.y, 3);
 
+		var shot = Drop(spawner.EnemyBullet, new Vector2(3, 0));
 		Example.Step("Escape");
 		y = enemy.position.y;
+		float shotY = shot.transform.position.y;
 		Example.Step("10");
 		Assert.Equal(y, enemy.position.y);
+		Assert.Equal(shotY, shot.transform.position.y);
 
 		Click();
-		var shot = Drop(spawner.EnemyBullet, new Vector2(3, 0));
 		Example.Step("120");
 		Assert.DoesNotContain(enemy.gameObject, Engine.scene);
 		Assert.DoesNotContain(shot, Engine.scene);
