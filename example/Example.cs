@@ -72,7 +72,7 @@ public static class Example {
 	/// <summary>Runs one line of input: what is held down in its frames, repeated by a leading number.</summary>
 	public static void Step (string line) {
 		var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).ToList();
-		int frames = 1;
+		int frames;
 		if (words.Count > 0 && int.TryParse(words[0], out frames)) words.RemoveAt(0);
 		else frames = 1;
 		bool show = false;

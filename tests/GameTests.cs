@@ -141,7 +141,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void SpaceRightShiftAAndTheGunFireRisingBulletsUpToTheCountAfterACooldown () {
+	public void SpaceRightShiftAAndTheGunFireBulletsThatRiseExceptWhilePausedUpToTheCountAfterACooldown () {
 		Object.Destroy(spawner.gameObject);
 		Click();
 		Example.Step("Space");
