@@ -246,7 +246,7 @@ public class MoveScript : MonoBehaviour {
 
 			if (Input.GetMouseButtonDown(0)) {
 				Debug.DrawLine(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
-				RaycastHit2D buttonFound = Physics2D.Raycast((Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
+				RaycastHit2D buttonFound = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
 				PerformTouchAction(buttonFound);
 			}
 						
@@ -254,7 +254,7 @@ public class MoveScript : MonoBehaviour {
 			// the action twice.
 			if (Input.touches.Length > 0) 
 			{		
-				RaycastHit2D touchHit = Physics2D.Raycast((Vector2)Camera.main.ScreenToWorldPoint(Input.touches[0].position), Vector2.zero);
+				RaycastHit2D touchHit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.touches[0].position), Vector2.zero);
 				PerformTouchAction(touchHit);
 			}
 		}
