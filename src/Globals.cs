@@ -27,8 +27,8 @@ public class Globals : MonoBehaviour {
 			AGSClient.ServiceReadyEvent += serviceReadyHandler;
 			AGSClient.ServiceNotReadyEvent += serviceNotReadyHandler;
 			
-			// Calling init means it will init A-GameCircle.
-			// These are all "Automatic" features of A-GameCircle.
+			// Calling init means it will init GameCircle.
+			// These are all "Automatic" features of GameCircle.
 			bool autoSignInPlayer = true;
 			bool autoEnableAppearOnTop = true;
 			bool autoShowSignIn = true;

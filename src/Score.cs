@@ -36,14 +36,14 @@ public class Score : MonoBehaviour {
 		// Use this for initialization
 		void Start () {
 			score = 0;
-			// This subclass must be in the scene for GameCircle to be initialised, since
+			// This component must be in the scene for GameCircle to be initialised, since
 			// Globals.init runs only here.
 			highScore = PlayerPrefs.GetInt("highScore",0);
 			
-			/* Initialize A-GameCircle service - Also used for Amazon GameCircle.
+			/* Initialize the Amazon GameCircle service.
 			 * NOTE: this needs to be done before forwarding any calls to the service.
 			 * see also:
-			 * AGSClient.AGSClient.IsServiceReady() */			
+			 * AGSClient.IsServiceReady() */			
 			Globals.init();
 
 		}
