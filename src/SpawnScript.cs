@@ -24,14 +24,14 @@ public class SpawnScript : MonoBehaviour {
 		float min_width = transform.position.x - renderer.bounds.size.x/2;
 		float max_width = transform.position.x + renderer.bounds.size.x/2;
 			
-		Vector2 temppos = new Vector2(Random.Range(min_width, max_width), transform.position.y);
-		Vector2 temppos2 = new Vector2(Random.Range(min_width, max_width), transform.position.y);
+		Vector2 enemyPosition = new Vector2(Random.Range(min_width, max_width), transform.position.y);
+		Vector2 enemyBulletPosition = new Vector2(Random.Range(min_width, max_width), transform.position.y);
 		
 		// Positions are rolled even while paused, but nothing is spawned.
 		if (MoveScript.isPaused==false)
 		{
-			Instantiate(Enemy, temppos, Quaternion.identity);			
-			if (calcProbability()) Instantiate(EnemyBullet, temppos2, Quaternion.identity);
+			Instantiate(Enemy, enemyPosition, Quaternion.identity);			
+			if (calcProbability()) Instantiate(EnemyBullet, enemyBulletPosition, Quaternion.identity);
 		}
 		Invoke("addEnemy", Globals.SpanTime);
 	}
