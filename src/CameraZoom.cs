@@ -25,10 +25,10 @@ public class CameraZoom : MonoBehaviour {
 			// There are 100 growth steps of 0.01 across 200 frames, so the scale reaches start +
 			// 1.0 before it snaps back.
 			count +=1;
-			Vector2 cameraScale = GameObject.Find("background").gameObject.transform.localScale;
-			cameraScale.x += 0.01f;
-			cameraScale.y += 0.01f;
-			GameObject.Find("background").gameObject.transform.localScale = cameraScale;
+			Vector2 backgroundScale = GameObject.Find("background").gameObject.transform.localScale;
+			backgroundScale.x += 0.01f;
+			backgroundScale.y += 0.01f;
+			GameObject.Find("background").gameObject.transform.localScale = backgroundScale;
 		}
 		else
 		{
